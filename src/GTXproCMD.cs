@@ -139,6 +139,63 @@ public struct GTDATA
     }
 };
 
+/// <summary>
+/// 印刷オプション（OpenPrinter に渡す。PRINT の -X ファイルはこの構造の XML）
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1), Serializable]
+public struct GTOPTION
+{
+    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = GTDATA.FileNameLen)] public string szFileName;   // 出力ファイル名（空ならプリンタへ）
+    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = GTDATA.JobNameLen)] public string szJobName;     // ジョブ名
+    public byte byPlatenSize;       // プレートサイズ（CmdApi.GetPlatenSize）
+    public byte byInk;              // インク（Ink）
+    public byte byWInkVer;          // 白インクバージョン
+    public byte byHighlight;        // ハイライト（Highlight）
+    public byte byChoke;            // 外周（Choke）
+    public byte byDoublePrint;      // 重ね打ち
+    public byte byTransLayer;       // 透過レイヤー（TransLayer）
+    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = GTDATA.FileNameLen)] public string szTransFile;  // マスクの印刷データ
+    public bool bPause;             // 一時停止
+    public bool bDivide;            // 始末
+    public bool bMultiple;          // 多重打ち
+    public bool bUniPrint;          // ユニプリント
+    public uint uiReserved1;        // RESERVED1_MMC
+    public uint uiReserved2;        // 呼び出し側のバージョン
+
+    public GTOPTION(int dummy)
+    {
+        szFileName = "";
+        szJobName = "";
+        byPlatenSize = 0;
+        byInk = 0;
+        byWInkVer = 1;
+        byHighlight = 0;
+        byChoke = 0;
+        byDoublePrint = 1;
+        byTransLayer = 0;
+        szTransFile = "";
+        bPause = false;
+        bDivide = false;
+        bMultiple = false;
+        bUniPrint = false;
+        uiReserved1 = 0;
+        uiReserved2 = 0;
+    }
+};
+
+//  GTOPTION.byInk
+public enum Ink { Off = 0, Dark = 1, Pale = 2 }
+//  GTOPTION.byHighlight
+public enum Highlight { Dark = 5, Choke = 6, Middle = 7, Double = 8, Light = 9 }
+//  GTOPTION.byChoke
+public enum Choke { MaskOnly = 8 }
+//  GTOPTION.byTransLayer
+public enum TransLayer { Off = 0, Mask = 1, Quantification = 2 }
+//  GTOPTION.uiReserved1
+public enum RESERVED1_MMC { ALLOW_MMC = CmdApi.ConfigMMC, ALLOW_REV = CmdApi.ConfigReversal }
+//  ControlPrinter の種類
+public enum Circulation { Vivration = 6 }
+
 //////////////////////////////////////////////////////////////////////////
 // GTXPro API の定義
 
