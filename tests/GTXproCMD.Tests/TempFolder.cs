@@ -32,10 +32,10 @@ public class TempFolder : IDisposable
         return Path.Combine(this.Dir, name);
     }
 
-    // An option file: byInk 2, byHighlight 7, byChoke 1, bPause, then the elements given.
+    // An option file: the elements given, else byInk 2, byHighlight 7, byChoke 1, bPause true.
     public string Option(string name, string elements)
     {
-        File.WriteAllText(this.FilePath(name), "<GTOPTION><byInk>2</byInk><byHighlight>7</byHighlight><byChoke>1</byChoke><bPause>true</bPause>" + elements + "</GTOPTION>");
+        File.WriteAllText(this.FilePath(name), "<GTOPTION>" + (elements == "" ? "<byInk>2</byInk><byHighlight>7</byHighlight><byChoke>1</byChoke><bPause>true</bPause>" : elements) + "</GTOPTION>");
         return this.FilePath(name);
     }
 
