@@ -28,7 +28,6 @@ internal class Arguments
     //  0、またはコマンドやキーが重複したとき -1
     public int Parse(string[] args)
     {
-        this.values.Clear();
         string key = null;
         foreach (string arg in args)
         {
