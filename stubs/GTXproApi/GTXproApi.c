@@ -603,32 +603,29 @@ int GTXproControlPrinter(const WCHAR *wprinter, int type, int param1, int param2
     return err;
 }
 
-int GTXproGetStatus(const WCHAR *wprinter, const WCHAR *status, const WCHAR *option, const WCHAR *maint)
+/* Writes each of the three parts of the printer's settings to its name, where given. */
+static int copy_parts(const WCHAR *wprinter, const WCHAR *names[3], const char *keys[3], int value_only)
 {
     char *printer = utf8(wprinter), dir[1024];
     int err = printer_dir(printer, dir, sizeof(dir));
     free(printer);
-    if (err == 0)
-        err = copy_settings(dir, status, "Status.", 0);
-    if (err == 0)
-        err = copy_settings(dir, option, "Option.", 0);
-    if (err == 0)
-        err = copy_settings(dir, maint, "Maint.", 0);
+    for (int i = 0; i < 3 && err == 0; i++)
+        err = copy_settings(dir, names[i], keys[i], value_only);
     return err;
 }
 
-int GTXproGetNumber(const WCHAR *wprinter, const WCHAR *device, const WCHAR *serial, const WCHAR *mac)
+int GTXproGetStatus(const WCHAR *printer, const WCHAR *status, const WCHAR *option, const WCHAR *maint)
 {
-    char *printer = utf8(wprinter), dir[1024];
-    int err = printer_dir(printer, dir, sizeof(dir));
-    free(printer);
-    if (err == 0)
-        err = copy_settings(dir, device, "Number.Device", 1);
-    if (err == 0)
-        err = copy_settings(dir, serial, "Number.Serial", 1);
-    if (err == 0)
-        err = copy_settings(dir, mac, "Number.MAC", 1);
-    return err;
+    const WCHAR *names[3] = { status, option, maint };
+    const char *keys[3] = { "Status.", "Option.", "Maint." };
+    return copy_parts(printer, names, keys, 0);
+}
+
+int GTXproGetNumber(const WCHAR *printer, const WCHAR *device, const WCHAR *serial, const WCHAR *mac)
+{
+    const WCHAR *names[3] = { device, serial, mac };
+    const char *keys[3] = { "Number.Device", "Number.Serial", "Number.MAC" };
+    return copy_parts(printer, names, keys, 1);
 }
 
 int GTXproGetLog(const WCHAR *wprinter, const WCHAR *wfile)
