@@ -63,7 +63,7 @@ typedef struct {
     GTOPTION option;
     int32_t count;
     LAYER *layers;
-    char printer[1024];     /* OpenPrinter's printer, used when option.szFileName is empty */
+    char dir[1024];         /* OpenPrinter's printer folder, used when option.szFileName is empty */
 } DATA;
 
 /* ---- strings and files ---- */
@@ -189,15 +189,19 @@ static int print_time(const DATA *d)
 
 /* ---- printers ---- */
 
-/* The printer's folder, or -1 when there is no such printer. */
-static int printer_dir(const char *printer, char *dir, size_t size)
+/* The printer's folder (its UTF-16 name), or -1 when there is no such printer. */
+static int printer_dir(const WCHAR *wprinter, char *dir, size_t size)
 {
     const char *root = getenv("GTXPRO_PRINTERS");
+    char *printer = utf8(wprinter);
     struct stat st;
-    if (root == NULL || printer == NULL || printer[0] == 0 || strchr(printer, '/'))
-        return ERR_PRINTER;
-    snprintf(dir, size, "%s/%s", root, printer);
-    return stat(dir, &st) == 0 && S_ISDIR(st.st_mode) ? 0 : ERR_PRINTER;
+    int err = ERR_PRINTER;
+    if (root && printer && printer[0] && strchr(printer, '/') == NULL) {
+        snprintf(dir, size, "%s/%s", root, printer);
+        err = stat(dir, &st) == 0 && S_ISDIR(st.st_mode) ? 0 : ERR_PRINTER;
+    }
+    free(printer);
+    return err;
 }
 
 /* Adds "<unix seconds> <group> <function> <arguments>" to the printer's log.txt. */
@@ -213,11 +217,9 @@ static void log_line(const char *dir, char group, const char *function, const ch
 }
 
 /* Saves the data as jobs/<n>.arxp in the printer and logs a P line. */
-static int receive_job(const char *printer, const DATA *d, const char *function, const char *arguments)
+static int receive_job(const char *dir, const DATA *d, const char *function, const char *arguments)
 {
-    char dir[1024], path[1200], line[1400];
-    if (printer_dir(printer, dir, sizeof(dir)) < 0)
-        return ERR_PRINTER;
+    char path[1200], line[1400];
     snprintf(path, sizeof(path), "%s/jobs", dir);
     mkdir(path, 0777);
     struct stat st;
@@ -266,9 +268,8 @@ static int set_setting(const char *dir, const char *key, int value)
 /* Sets the settings (name, value pairs, ended by NULL) and logs an M line. */
 static int adjust(const WCHAR *wprinter, const char *function, const char *key1, int value1, ...)
 {
-    char *printer = utf8(wprinter), dir[1024], arguments[256] = "";
-    int err = printer_dir(printer, dir, sizeof(dir));
-    free(printer);
+    char dir[1024], arguments[256] = "";
+    int err = printer_dir(wprinter, dir, sizeof(dir));
     if (err < 0)
         return err;
     va_list ap;
@@ -319,16 +320,13 @@ static int copy_settings(const char *dir, const WCHAR *wname, const char *prefix
 
 int GTXproOpenPrinter(DATA **handle, const WCHAR *wprinter, GTOPTION option)
 {
-    char *printer = utf8(wprinter), dir[1024];
-    int err = option.szFileName[0] ? 0 : printer_dir(printer, dir, sizeof(dir));
+    DATA *d = calloc(1, sizeof(DATA));
+    int err = option.szFileName[0] ? 0 : printer_dir(wprinter, d->dir, sizeof(d->dir));
     if (err < 0) {
-        free(printer);
+        free(d);
         return err;
     }
-    DATA *d = calloc(1, sizeof(DATA));
     d->option = option;
-    snprintf(d->printer, sizeof(d->printer), "%s", printer ? printer : "");
-    free(printer);
     if (option.byTransLayer == 2 && option.szTransFile[0]) {
         DATA trans;
         err = read_data(option.szTransFile, &trans);
@@ -363,7 +361,7 @@ int GTXproProcessImage(DATA *d, SIZE size, const uint8_t *bits, int y)
 int GTXproClosePrinter(DATA *d)
 {
     int err = d->option.szFileName[0] ? write_data(d->option.szFileName, d)
-                                      : receive_job(d->printer, d, "OpenPrinter", d->option.szJobName);
+                                      : receive_job(d->dir, d, "OpenPrinter", d->option.szJobName);
     free_data(d);
     free(d);
     return err;
@@ -559,14 +557,13 @@ int GTXproEnumPrinters(int (*callback)(const char *))
 /* Sends a print-data file to the printer. */
 static int send_file(const WCHAR *wprinter, const WCHAR *wfile, const char *function, const char *arguments)
 {
-    char *printer = utf8(wprinter), *file = utf8(wfile), dir[1024];
+    char *file = utf8(wfile), dir[1024];
     DATA d;
-    int err = printer_dir(printer, dir, sizeof(dir));
+    int err = printer_dir(wprinter, dir, sizeof(dir));
     if (err == 0 && (err = read_data(file, &d)) == 0) {
-        err = receive_job(printer, &d, function, arguments);
+        err = receive_job(dir, &d, function, arguments);
         free_data(&d);
     }
-    free(printer);
     free(file);
     return err;
 }
@@ -588,9 +585,8 @@ int GTXproPrintData_AJD(const WCHAR *printer, const WCHAR *file, uint8_t auto_jo
 
 int GTXproControlPrinter(const WCHAR *wprinter, int type, int param1, int param2)
 {
-    char *printer = utf8(wprinter), dir[1024], arguments[64];
-    int err = printer_dir(printer, dir, sizeof(dir));
-    free(printer);
+    char dir[1024], arguments[64];
+    int err = printer_dir(wprinter, dir, sizeof(dir));
     if (err < 0)
         return err;
     if (type == 2 || type == 3)
@@ -606,9 +602,8 @@ int GTXproControlPrinter(const WCHAR *wprinter, int type, int param1, int param2
 /* Writes each of the three parts of the printer's settings to its name, where given. */
 static int copy_parts(const WCHAR *wprinter, const WCHAR *names[3], const char *keys[3], int value_only)
 {
-    char *printer = utf8(wprinter), dir[1024];
-    int err = printer_dir(printer, dir, sizeof(dir));
-    free(printer);
+    char dir[1024];
+    int err = printer_dir(wprinter, dir, sizeof(dir));
     for (int i = 0; i < 3 && err == 0; i++)
         err = copy_settings(dir, names[i], keys[i], value_only);
     return err;
@@ -630,8 +625,8 @@ int GTXproGetNumber(const WCHAR *printer, const WCHAR *device, const WCHAR *seri
 
 int GTXproGetLog(const WCHAR *wprinter, const WCHAR *wfile)
 {
-    char *printer = utf8(wprinter), *file = utf8(wfile), dir[1024], path[1100], buffer[4096];
-    int err = printer_dir(printer, dir, sizeof(dir));
+    char *file = utf8(wfile), dir[1024], path[1100], buffer[4096];
+    int err = printer_dir(wprinter, dir, sizeof(dir));
     FILE *in = NULL, *out = NULL;
     if (err == 0) {
         snprintf(path, sizeof(path), "%s/log.txt", dir);
@@ -646,7 +641,6 @@ int GTXproGetLog(const WCHAR *wprinter, const WCHAR *wfile)
         fclose(in);
     if (out && fclose(out) != 0)
         err = ERR_FILE;
-    free(printer);
     free(file);
     return err;
 }
