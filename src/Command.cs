@@ -336,6 +336,10 @@ class Command
             }
             catch
             {
+                if (szImageFile == null && Option.szFileName != null)
+                {
+                    File.Delete(Option.szFileName);
+                }
                 return -3202;
             }
         }
@@ -402,6 +406,10 @@ class Command
 
         if (err < 0)
         {
+            if (szImageFile == null && Option.szFileName != null)
+            {
+                File.Delete(Option.szFileName);
+            }
             return err;
         }
         if (szWhiteFile == null && szColorFile == null)
@@ -446,11 +454,15 @@ class Command
         int err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
+            File.Delete(szTmpBin);
+            File.Delete(szData);
             return err;
         }
         err = GTApi.ReversalData(szTmpBin, szData, Option.byDoublePrint);
         if (err < 0)
         {
+            File.Delete(szTmpBin);
+            File.Delete(szData);
             return err;
         }
 
@@ -513,11 +525,15 @@ class Command
         int err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
+            File.Delete(szPoly);
+            File.Delete(szData);
             return err;
         }
         err = GTApi.PolyEData(szPoly, szData, PolyE);
         if (err < 0)
         {
+            File.Delete(szPoly);
+            File.Delete(szData);
             return err;
         }
 
@@ -574,12 +590,18 @@ class Command
         int err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
+            File.Delete(szMask);
+            File.Delete(szPale);
+            File.Delete(szColor);
             return err;
         }
 
         err = GTApi.SeparateData(szMask, szPale, szColor);
         if (err < 0)
         {
+            File.Delete(szMask);
+            File.Delete(szPale);
+            File.Delete(szColor);
             return err;
         }
 
@@ -588,6 +610,9 @@ class Command
         err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
+            File.Delete(szMask);
+            File.Delete(szPale);
+            File.Delete(szColor);
             return err;
         }
 
@@ -595,6 +620,9 @@ class Command
         err = GTApi.StackData_MMB(szPale, szMask, 0, Option.byHighlight, szColor);
         if (err < 0)
         {
+            File.Delete(szMask);
+            File.Delete(szPale);
+            File.Delete(szColor);
             return err;
         }
 
@@ -661,6 +689,8 @@ class Command
             err = this.PrintImage("Brother GTX pro FileOutput", Option, rcImage, angle, this.BitmapAlpha(bmpImage));
             if (err < 0)
             {
+                bmpImage.Dispose();
+                File.Delete(szTempFile);
                 return err;
             }
 
@@ -673,6 +703,7 @@ class Command
             Option.szTransFile = "";
             File.Delete(szTempFile);
         }
+        bmpImage.Dispose();
         return err;
     }
     private Bitmap BitmapBGRA(Bitmap bmp, bool bWhite)
@@ -772,6 +803,7 @@ class Command
         err = GTApi.OpenPrinter(ref gccp, szPrinter, Option);
         if (err < 0)
         {
+            bmpImage?.Dispose();
             return err;
         }
 
@@ -801,11 +833,17 @@ class Command
             err = GTApi.ProcessImage(gccp, rcBitmap.Size, data, y);
             if (err < 0)
             {
+                g.Dispose();
+                bmp.Dispose();
+                bmpImage?.Dispose();
                 return err;
             }
         }
 
         (g).Dispose();
+        bmp.Dispose();
+        // bmpImage is the converted copy that PrintFile made for this call.
+        bmpImage?.Dispose();
         err = GTApi.ClosePrinter(gccp);
         return err;
     }

@@ -284,11 +284,12 @@ internal class GTApi
         // = 100, Width becomes 10 + 100 - 1 = 109, the last column covered.
         rcImage.Width += rcImage.X - 1;
         rcImage.Height += rcImage.Y - 1;
+        System.IntPtr hBitmap = System.IntPtr.Zero;
         try
         {
             // GetHbitmap creates a separate GDI bitmap that the caller owns, so it has to be
             // released with DeleteObject after the native call.
-            System.IntPtr hBitmap = bitmap.GetHbitmap();
+            hBitmap = bitmap.GetHbitmap();
             int ret = _PrintBitmap(szPrinter, Option, rcImage, hBitmap);
             DeleteObject(hBitmap);
             return ret;
@@ -297,6 +298,10 @@ internal class GTApi
         {
             // Any exception is caught here, including a missing DLL or entry point or a failed
             // GetHbitmap, and reported as -1999 instead of being thrown.
+            if (hBitmap != System.IntPtr.Zero)
+            {
+                DeleteObject(hBitmap);
+            }
             return (-1999);
         }
     }

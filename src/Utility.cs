@@ -186,11 +186,13 @@ internal class Utility
             // XmlSerializerオブジェクトを作成
             XmlSerializer xs = new XmlSerializer(typeof(TYPE));
             // 書き込むファイルを開く
-            StreamWriter sw = new StreamWriter(file, false, new System.Text.UTF8Encoding(false));
-            // シリアル化し、XMLファイルに保存する
-            xs.Serialize(sw, value);
-            // 閉じる
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(file, false, new System.Text.UTF8Encoding(false)))
+            {
+                // シリアル化し、XMLファイルに保存する
+                xs.Serialize(sw, value);
+                // 閉じる
+                sw.Close();
+            }
             flag = true;
         }
         catch
