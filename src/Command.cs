@@ -235,7 +235,7 @@ class Command
                 return -3114;
             }
 
-            this.paser["P"] = "Brother GTX pro FileOutput";
+            this.paser["P"] = CmdApi.DummyDriver;
         }
 
         if (this.paser["L"].IsExist() && this.paser["O"].IsExist())
@@ -451,7 +451,7 @@ class Command
         string szGiveOut = Option.szFileName;
         Option.szFileName = szTmpBin;
         Option.uiReserved1 |= (uint)RESERVED1_MMC.ALLOW_REV;
-        int err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
+        int err = this.PrintFile(CmdApi.DummyDriver, Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
             File.Delete(szTmpBin);
@@ -522,7 +522,7 @@ class Command
         string szGiveOut = Option.szFileName;
         Option.szFileName = szPoly;
         Option.byHighlight = (byte)Highlight.Dark;
-        int err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
+        int err = this.PrintFile(CmdApi.DummyDriver, Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
             File.Delete(szPoly);
@@ -587,7 +587,7 @@ class Command
         string szGiveOut = Option.szFileName;
         Option.szFileName = szMask;
         Option.byChoke = (byte)Choke.MaskOnly;
-        int err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
+        int err = this.PrintFile(CmdApi.DummyDriver, Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
             File.Delete(szMask);
@@ -607,7 +607,7 @@ class Command
 
         //①
         Option.byChoke = OldCL;
-        err = this.PrintFile("Brother GTX pro FileOutput", Option, rcImage, szFile, bWhite, angle);
+        err = this.PrintFile(CmdApi.DummyDriver, Option, rcImage, szFile, bWhite, angle);
         if (err < 0)
         {
             File.Delete(szMask);
@@ -686,7 +686,7 @@ class Command
 
             Option.byTransLayer = (byte)TransLayer.Mask;
             Option.szFileName = szTempFile;
-            err = this.PrintImage("Brother GTX pro FileOutput", Option, rcImage, angle, this.BitmapAlpha(bmpImage));
+            err = this.PrintImage(CmdApi.DummyDriver, Option, rcImage, angle, this.BitmapAlpha(bmpImage));
             if (err < 0)
             {
                 bmpImage.Dispose();
