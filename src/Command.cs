@@ -799,8 +799,8 @@ class Command
             rcPage.Height = platen.Height - 1 - rcPage.Top + 1;
         }
 
-        IntPtr gccp = IntPtr.Zero;
-        err = GTApi.OpenPrinter(ref gccp, szPrinter, Option);
+        IntPtr hPrinter = IntPtr.Zero;
+        err = GTApi.OpenPrinter(ref hPrinter, szPrinter, Option);
         if (err < 0)
         {
             bmpImage?.Dispose();
@@ -830,7 +830,7 @@ class Command
             BitmapData bd = bmp.LockBits(rcBitmap, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
             System.Runtime.InteropServices.Marshal.Copy(bd.Scan0, data, 0, rcBitmap.Width * rcBitmap.Height * 3);
             bmp.UnlockBits(bd);
-            err = GTApi.ProcessImage(gccp, rcBitmap.Size, data, y);
+            err = GTApi.ProcessImage(hPrinter, rcBitmap.Size, data, y);
             if (err < 0)
             {
                 g.Dispose();
@@ -844,7 +844,7 @@ class Command
         bmp.Dispose();
         // bmpImage is the converted copy that PrintFile made for this call.
         bmpImage?.Dispose();
-        err = GTApi.ClosePrinter(gccp);
+        err = GTApi.ClosePrinter(hPrinter);
         return err;
     }
     #endregion
@@ -904,8 +904,8 @@ class Command
     {
         string printer = this.paser["P"];
         string szFileName = this.paser["A"].ToFilePath();
-        int err = this.paser["D"].IsNull() ? 0 : this.paser["D"].ToBoolean() ? 1 : 2;
-        return GTApi.PrintData_AJD(printer, szFileName, (byte)err);
+        int autoJobDelete = this.paser["D"].IsNull() ? 0 : this.paser["D"].ToBoolean() ? 1 : 2;
+        return GTApi.PrintData_AJD(printer, szFileName, (byte)autoJobDelete);
     }
     #endregion
 
@@ -1072,10 +1072,10 @@ class Command
     {
         string szFileBin = this.paser["I"].ToFilePath();
         string szFileColor = this.paser["A"].ToFilePath();
-        int nLeftBorder = this.paser["W"].IsNullOrEmpty() ? 0 : this.paser["W"].ToInteger();
+        int nWait = this.paser["W"].IsNullOrEmpty() ? 0 : this.paser["W"].ToInteger();
         string szFileStack = this.paser["O"].ToFilePath();
 
-        int err = GTApi.StackData(szFileBin, szFileColor, nLeftBorder, szFileStack);
+        int err = GTApi.StackData(szFileBin, szFileColor, nWait, szFileStack);
 
         if (err < 0)
         {
@@ -1231,10 +1231,10 @@ class Command
     private int ExecuteStatus()
     {
         string printer = this.paser["P"];
-        string setting = this.paser["S"].ToEmptyOrFilePath();
-        string program = this.paser["O"].ToEmptyOrFilePath();
+        string status = this.paser["S"].ToEmptyOrFilePath();
+        string option = this.paser["O"].ToEmptyOrFilePath();
         string maintain = this.paser["M"].ToEmptyOrFilePath();
-        return GTApi.GetStatus(printer, setting, program, maintain);
+        return GTApi.GetStatus(printer, status, option, maintain);
     }
     #endregion STATUS
 
@@ -1297,9 +1297,9 @@ class Command
     {
         string printer = this.paser["P"];
         string deviceno = this.paser["D"].ToEmptyOrFilePath();
-        string setting = this.paser["S"].ToEmptyOrFilePath();
-        string maintain = this.paser["M"].ToEmptyOrFilePath();
-        return GTApi.GetNumber(printer, deviceno, setting, maintain);
+        string serial = this.paser["S"].ToEmptyOrFilePath();
+        string mac = this.paser["M"].ToEmptyOrFilePath();
+        return GTApi.GetNumber(printer, deviceno, serial, mac);
     }
     #endregion NUMBER
 
@@ -1457,14 +1457,14 @@ class Command
     {
         string logname = this.paser["L"].ToFilePath();
 
-        string setting = this.paser["P"].ToFilePath();
-        string program = this.paser["O"].ToFilePath();
+        string print = this.paser["P"].ToFilePath();
+        string operation = this.paser["O"].ToFilePath();
         string maintain = this.paser["M"].ToFilePath();
 
         long ts = this.paser["S"].ToGTTime();
         long te = this.paser["E"].ToGTTime();
 
-        return GTApi.PickLog(logname, setting, program, maintain, ts, te);
+        return GTApi.PickLog(logname, print, operation, maintain, ts, te);
     }
     #endregion
 
@@ -1502,8 +1502,8 @@ class Command
         string printer = this.paser["P"];
         int head = this.paser["H"].ToUpper() == "COLOR" ? 0 : 1;
 
-        int appsv = this.paser["V"].ToInteger();
-        return GTApi.VRating(printer, head, appsv);
+        int vrating = this.paser["V"].ToInteger();
+        return GTApi.VRating(printer, head, vrating);
     }
 
     #endregion
