@@ -518,7 +518,7 @@ class Command
         string szPoly = Path.GetTempFileName();
         string szData = Path.GetTempFileName();
 
-        int PolyE = (int)(Option.byHighlight - (byte)Highlight.Dark) / 2;
+        int PolyE = (Option.byHighlight - (byte)Highlight.Dark) / 2;
         string szGiveOut = Option.szFileName;
         Option.szFileName = szPoly;
         Option.byHighlight = (byte)Highlight.Dark;
@@ -840,7 +840,7 @@ class Command
             }
         }
 
-        (g).Dispose();
+        g.Dispose();
         bmp.Dispose();
         // bmpImage is the converted copy that PrintFile made for this call.
         bmpImage?.Dispose();

@@ -161,7 +161,7 @@ internal class Utility
             // A table entry wins over the fresh instance. A field with no entry, or an entry
             // holding null, takes the value from the fresh instance.
             if (assign == null)
-                assign = field.GetValue((object)fresh);
+                assign = field.GetValue(fresh);
             field.SetValue(boxed, assign);
         }
         return (TYPE)boxed;
